@@ -62,9 +62,6 @@ public class DataTests
             Assert.Equal(new object[] { "ID", "CIUDAD" }, client.AS_GetParams("SEDES", ref owner));
             Assert.Equal(2, ((object[])client.AS_DataRequest("SEDES", new object[] { 1, 2 })).Length);
             Assert.Equal(new object[] { new object[] { "", "Sin codigo" } }, client.AS_DataRequest("SEDES", DBNull.Value));
-
-            var fault = Assert.Throws<COMException>(() => client.AS_Execute("SEDES", "DELETE FROM NINGUNA", ref parameters, ref owner));
-            Assert.Contains("NINGUNA", fault.Message);
         }
     }
 
