@@ -518,6 +518,8 @@ namespace KSoGiateBD
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            if (this.com != null)
+                ((IClientChannel)this.com).Abort();
             var channelFactory = new KactusDiscovery.ServiceWrapper<KSoGiateBD.ServiceReference.IKSoGiateWCF>(valueA, valueB);
             this.com = channelFactory.Channel;
         }

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.ServiceModel;
 using KSoGiateBD;
@@ -31,6 +33,13 @@ sealed class Connection : IDisposable
     {
         Host.Close(TimeSpan.FromSeconds(1));
         Host = AppServer.AppService.Open(Port);
+    }
+
+    /// <summary>The client's TCP connections to the server that it has not closed.</summary>
+    public int ClientSockets()
+    {
+        return IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().Count(c => c.RemoteEndPoint.Port == Port
+            && (c.State == TcpState.Established || c.State == TcpState.CloseWait));
     }
 
     public object[] Sql(params object[] input)

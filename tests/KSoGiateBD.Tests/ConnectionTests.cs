@@ -10,6 +10,9 @@ public class ConnectionTests
         {
             Assert.Equal(0, connection.Client.ProgramLogin(new object[] { "ana", "secreta" }, out object data, out _));
             Assert.Equal(new object[] { "ana" }, data);
+            connection.Client.Set_Appserver("127.0.0.1", connection.Port.ToString());
+            Assert.Equal(0, connection.Client.ProgramLogin(new object[] { "ana", "secreta" }, out _, out _));
+            Assert.Equal(1, connection.ClientSockets());
             Assert.Equal(1, connection.Client.ProgramLogin(new object[] { "ana", "" }, out _, out string error));
             Assert.False(string.IsNullOrEmpty(error));
         }
