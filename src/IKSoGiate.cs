@@ -9,7 +9,7 @@ namespace KSoGiateBD
     [ComVisible(true), System.Runtime.InteropServices.Guid("6AE101D0-2B15-4FE6-BCA9-2E18F94B589C")]
     public interface IKSoGiate
     {
-        void Set_Appserver(String valueA, String valueB);
+        void Set_Appserver(String host, String port);
         int ProgramLogin(Object p_data_in, out Object p_data_out, out String p_txtError);
         int Generic(Object pDataIN, out Object pDataOUT);
         DateTime BuscarFechaServidor();

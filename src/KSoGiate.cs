@@ -22,8 +22,8 @@ namespace KSoGiateBD
         Object g_data_in;
         Object g_data_out;
         String g_Txterror;
-        String g_valueA;
-        String g_valueB;
+        String g_host;
+        String g_port;
         /// <summary>
         /// Inactivity message shown to the COM client when a call times out or the connection drops
         /// and no retry is made.
@@ -511,26 +511,26 @@ namespace KSoGiateBD
         }
 
         /// <summary>
-        /// valueA and valueB are stored so InicializaServer can rebuild the channel with the same
+        /// host and port are stored so InicializaServer can rebuild the channel with the same
         /// arguments.
         /// </summary>
-        public void Set_Appserver(String valueA, String valueB)
+        public void Set_Appserver(String host, String port)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_host = host;
+            this.g_port = port;
             if (this.com != null)
                 ((IClientChannel)this.com).Abort();
-            var channelFactory = new KactusDiscovery.ServiceWrapper<KSoGiateBD.ServiceReference.IKSoGiateWCF>(valueA, valueB);
+            var channelFactory = new KactusDiscovery.ServiceWrapper<KSoGiateBD.ServiceReference.IKSoGiateWCF>(host, port);
             this.com = channelFactory.Channel;
         }
         /// <summary>
-        /// Precondition: Set_Appserver and ProgramLogin must both have run, or g_valueA, g_valueB
+        /// Precondition: Set_Appserver and ProgramLogin must both have run, or g_host, g_port
         /// and g_data_in are still null. A login result of 1 is treated as failure and raised with
         /// the server's error text.
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);

@@ -8,15 +8,15 @@ namespace KactusDiscovery
     using System.Xml;
 
     /// <summary>
-    /// Channel factory for the application server: net.tcp to valueA (host) on port valueB.
+    /// Channel factory for the application server, reached over net.tcp at host and port.
     /// </summary>
     public class ServiceWrapper<T>
     {
         readonly ChannelFactory<T> factory;
 
-        public ServiceWrapper(String valueA, String valueB)
+        public ServiceWrapper(String host, String port)
         {
-            factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+            factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + host + ":" + port + "/"));
             KnownTypesBehavior.Apply(factory.Endpoint.Contract);
         }
 
