@@ -87,7 +87,7 @@ namespace KSoGiateBD
             object[] _Params;
             // A value that is not an array, such as "" from DBNull, is wrapped in a one-element
             // array, because the contract takes object[].
-            if (Params is System.Object[] && !(Params is System.DBNull))
+            if (Params is System.Object[])
                 _Params = ((object[])Params);
             else
             {
