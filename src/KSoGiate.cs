@@ -270,9 +270,8 @@ namespace KSoGiateBD
                 // Stored before the call, so a later reconnect replays this payload even if this
                 // login fails.
                 g_data_in = p_data_in;
-                Object[] P = (Object[])p_data_in;
                 Object[] parray;
-                int result = this.com.ProgramLogin(P, out parray, out p_txtError);
+                int result = this.com.ProgramLogin((Object[])p_data_in, out parray, out p_txtError);
                 p_data_out = parray;
                 return result;
             }
@@ -393,9 +392,8 @@ namespace KSoGiateBD
         {
             try
             {
-                Object[] P = (Object[])pArrPrograma;
                 Object[] parray;
-                this.com.BuscarPathProgramaArreglo(P, pStParams, pStTipUsua, pStCodUsua, out parray);
+                this.com.BuscarPathProgramaArreglo((Object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out parray);
                 pDataOUT = parray;
             }
             catch (FaultException ex)
@@ -420,9 +418,7 @@ namespace KSoGiateBD
         {
             try
             {
-                Object[] P = (Object[])pDataIN;
-                int result = this.com.GenerarRMT(P);
-                return result;
+                return this.com.GenerarRMT((Object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -445,8 +441,7 @@ namespace KSoGiateBD
         {
             try
             {
-                Object[] P = (Object[])pDataIN;
-                this.com.AsignaEmpresa(P);
+                this.com.AsignaEmpresa((Object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -468,15 +463,13 @@ namespace KSoGiateBD
 
         public int EjecutarSQL(Object pDataIN, out Object pDataOUT, out String pStError)
         {
-            Object[] dataIn;
             Object[] dataOut;
             int result;
             try
             {
                 // Cast inside the try block, so a non-array input is wrapped as a COMException by
                 // the last catch.
-                dataIn = (Object[])pDataIN;
-                result = this.com.EjecutarSQL(dataIn, out dataOut, out pStError);
+                result = this.com.EjecutarSQL((Object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return result;
             }
@@ -489,18 +482,16 @@ namespace KSoGiateBD
                 // Reconnects, logs in again and re-sends the same input once. Errors from this
                 // retry propagate unwrapped.
                 InicializaServer();
-                Object[] dataIn2 = (Object[])pDataIN;
                 Object[] dataOut2;
-                int result2 = this.com.EjecutarSQL(dataIn2, out dataOut2, out pStError);
+                int result2 = this.com.EjecutarSQL((Object[])pDataIN, out dataOut2, out pStError);
                 pDataOUT = dataOut2;
                 return result2;
             }
             catch (TimeoutException ex)
             {
                 InicializaServer();
-                Object[] dataIn2 = (Object[])pDataIN;
                 Object[] dataOut2;
-                int result2 = this.com.EjecutarSQL(dataIn2, out dataOut2, out pStError);
+                int result2 = this.com.EjecutarSQL((Object[])pDataIN, out dataOut2, out pStError);
                 pDataOUT = dataOut2;
                 return result2;
             }
@@ -520,8 +511,7 @@ namespace KSoGiateBD
             this.g_port = port;
             if (this.com != null)
                 ((IClientChannel)this.com).Abort();
-            var channelFactory = new KactusDiscovery.ServiceWrapper<KSoGiateBD.ServiceReference.IKSoGiateWCF>(host, port);
-            this.com = channelFactory.Channel;
+            this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKSoGiateWCF>(host, port).Channel;
         }
         /// <summary>
         /// Precondition: Set_Appserver and ProgramLogin must both have run, or g_host, g_port
